@@ -53,7 +53,7 @@ namespace CSharp {
             // the generated code.
             CompilerResults results = compiler.CompileAssemblyFromSource(cp, Code);
             Console.ForegroundColor = ConsoleColor.Green;
-            if (results.Errors.Count > 0) {
+            if (results.Errors.HasErrors) {
 
                 foreach (CompilerError CompErr in results.Errors) {
                     Console.ForegroundColor = ConsoleColor.Red;
@@ -94,8 +94,8 @@ namespace CSharp {
             for (int index = 0; index < Tokkens.Count; index++) {
                 string s = Tokkens[index];
                 switch (s) {
-                    // "." ends a statement. SplitHbs also turns ":" and "->" into " . ", so those
-                    // end statements too.
+                    // "." ends a statement. SplitHbs also turns ":" into " . ", so it ends
+                    // statements too; "->" becomes a C# colon.
                     case ".":
                         Code += ";";
                         break;
@@ -179,7 +179,7 @@ namespace CSharp {
                         Code += "static void Main(string[] eucQ_pqj)";
                         break;
                     case "למספר":
-                        Code += "double.Parse";
+                        Code += "float.Parse";
                         break;
                     //חלונות	
                     case "כתוב":
@@ -220,9 +220,9 @@ namespace CSharp {
                         Code = Code.Remove(Code.Length - lastToken.Length, lastToken.Length);
                         // Turns the preceding identifier into a named thread. For "foo המשך" Code
                         // ends with "foo ", which becomes "Thread t0 = new Thread(new
-                        // ThreadStart(foo ))". num makes the next one t1, and so on, so names
-                        // never repeat within one source.
-                        Code = Code + "Thread t" + num + " = new Thread(new ThreadStart(" + lastToken + "))";
+                        // ThreadStart(foo ));t0.Start()", which also starts it. num makes the next
+                        // one t1, and so on, so names never repeat within one source.
+                        Code = Code + "Thread t" + num + " = new Thread(new ThreadStart(" + lastToken + "));t" + num + ".Start()";
                         // Cleared so a second modifier or "המשך" right after this one removes
                         // nothing.
                         lastToken = "";
@@ -257,7 +257,7 @@ namespace CSharp {
                         Code += "switch";
                         break;
                     case "מצב":
-                        Code += "case";
+                        Code += "case ";
                         break;
                     case "תעצור":
                         Code += "break";
@@ -323,6 +323,9 @@ namespace CSharp {
                         Code += "false ";
                         break;
                     //BooleanOp
+                    case "שווה":
+                        Code += "=";
+                        break;
                     case "שווה_ל":
                     case "שווה_מ":
                     case "שווה_שווה":
@@ -368,15 +371,14 @@ namespace CSharp {
                     //ציור
                     case "צייר_מלבן":
                         // Drops the last character of Code, normally the space after the graphics
-                        // variable's name, and writes the method name. A "." is expected to
-                        // separate them in the source, so "g . צייר_מלבן" gives "g;FillRectangle"
-                        // only if that dot is present.
+                        // variable's name, and writes the call on it: "ג צייר_מלבן" gives
+                        // "d.FillRectangle".
                         Code = Code.Remove(Code.Length - 1);
-                        Code += "FillRectangle";
+                        Code += ".FillRectangle";
                         break;
                     case "צייר_אליפסה":
                         Code = Code.Remove(Code.Length - 1);
-                        Code += "FillEllipse";
+                        Code += ".FillEllipse";
                         break;
                     //פלטת צבעים
                     case "לבן":
@@ -561,11 +563,17 @@ namespace CSharp {
                 arr[i] += "/";
             }
             text = Compress(arr);
-            // Every occurrence of "שווה" is replaced, including one inside a longer word.
-            split[0] = "שווה";
+            arr = text.Split(':');
+            for (int i = 0; i < arr.Length - 1; ++i) {
+                arr[i] += " . ";
+            }
+            text = Compress(arr);
+            // "->" must be rewritten before "-" and ">" are padded below; otherwise the arrow is
+            // split apart. It runs after the ":" step, so the ":" it writes stays a C# colon.
+            split[0] = "->";
             arr = text.Split(split, StringSplitOptions.None);
             for (int i = 0; i < arr.Length - 1; ++i) {
-                arr[i] += "=";
+                arr[i] += ":";
             }
             text = Compress(arr);
             arr = text.Split('-');
@@ -596,19 +604,6 @@ namespace CSharp {
             arr = text.Split('&');
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += " & ";
-            }
-            text = Compress(arr);
-            // "->" must be rewritten before "-" is padded below; otherwise the "-" step runs first
-            // and the arrow is split apart. Its ":" is then turned into " . " by the next step.
-            split[0] = "->";
-            arr = text.Split(split, StringSplitOptions.None);
-            for (int i = 0; i < arr.Length - 1; ++i) {
-                arr[i] += ":";
-            }
-            text = Compress(arr);
-            arr = text.Split(':');
-            for (int i = 0; i < arr.Length - 1; ++i) {
-                arr[i] += " . ";
             }
             text = Compress(arr);
             arr = text.Split('<');
