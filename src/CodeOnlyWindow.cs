@@ -141,7 +141,7 @@ namespace CSharp {
                         break;
                     //מילות מפתח
                     case "צבע":
-                        Code += "ConsoleColor";
+                        Code += "ConsoleColor ";
                         break;
                     //אובייקטים
                     case "אקראי":
@@ -357,15 +357,15 @@ namespace CSharp {
                         Code += "||";
                         break;
                     case "אורך":
-                        Code.Remove(Code.Length - 1, 1);
+                        Code = Code.Remove(Code.Length - 1, 1);
                         Code += ".Length";
                         break;
                     case "הוסף":
-                        Code.Remove(Code.Length - 1, 1);
+                        Code = Code.Remove(Code.Length - 1, 1);
                         Code += ".Add";
                         break;
                     case "בתחום":
-                        Code.Remove(Code.Length - 1);
+                        Code = Code.Remove(Code.Length - 1);
                         Code += ".Next";
                         break;
                     //ציור

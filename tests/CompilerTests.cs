@@ -94,6 +94,11 @@ namespace CSharp.Tests {
         }
 
         [Fact]
+        public void ColourVariableHoldsAConsoleColor() {
+            Assert.Equal("Red\n", CompileAndRun("מחלקה תכנית { ראשית { צבע ג שווה ( צבע ) 12 . כתוב ( ג ) . } }"));
+        }
+
+        [Fact]
         public void ReadNumberIsParsedToAFloat() {
             Assert.Equal("42\n", CompileAndRun(@"מחלקה תכנית { ראשית {
                 מספר מ שווה למספר ( קרא ( ) ) .
