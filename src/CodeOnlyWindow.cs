@@ -10,7 +10,7 @@ namespace CSharp {
     class CodeOnlyWindow {
         private const char Mer = (char)34;
         static string Code = "";
-        private static List<string> Tokkens = new List<string>();
+        private static List<string> Tokens = new List<string>();
         /// <summary>
         /// Main calls the obsolete CreateCompiler. Marking Main obsolete as well keeps the compiler
         /// from warning about that call.
@@ -33,7 +33,7 @@ namespace CSharp {
             Code = SplitHbs(Code);
             Regex reg = new Regex("\\S+");
             foreach (Match m in reg.Matches(Code)) {
-                Tokkens.Add(m.Value);
+                Tokens.Add(m.Value);
             }
             translateCodeToC();
             ICodeCompiler compiler = new CSharpCodeProvider().CreateCompiler();
@@ -78,7 +78,7 @@ namespace CSharp {
         }
 
         private static void translateCodeToC() {
-            int num = 0;
+            int threadCount = 0;
             // The generated program always sits inside namespace HBS, closed by the "}" appended
             // after the loop. It carries a Windows class exposing GetConsoleWindow, which the
             // "מחלון" keyword uses to draw on the console window.
@@ -91,9 +91,9 @@ namespace CSharp {
             // characters off the end of Code and re-emit it, so it must match the tail of Code
             // exactly, or be empty.
             string lastToken = "";
-            for (int index = 0; index < Tokkens.Count; index++) {
-                string s = Tokkens[index];
-                switch (s) {
+            for (int index = 0; index < Tokens.Count; index++) {
+                string token = Tokens[index];
+                switch (token) {
                     // "." ends a statement. SplitHbs also turns ":" into " . ", so it ends
                     // statements too; "->" becomes a C# colon.
                     case ".":
@@ -220,13 +220,13 @@ namespace CSharp {
                         Code = Code.Remove(Code.Length - lastToken.Length, lastToken.Length);
                         // Turns the preceding identifier into a named thread. For "foo המשך" Code
                         // ends with "foo ", which becomes "Thread t0 = new Thread(new
-                        // ThreadStart(foo ));t0.Start()", which also starts it. num makes the next
-                        // one t1, and so on, so names never repeat within one source.
-                        Code = Code + "Thread t" + num + " = new Thread(new ThreadStart(" + lastToken + "));t" + num + ".Start()";
+                        // ThreadStart(foo ));t0.Start()", which also starts it. threadCount makes
+                        // the next one t1, and so on, so names never repeat within one source.
+                        Code = Code + "Thread t" + threadCount + " = new Thread(new ThreadStart(" + lastToken + "));t" + threadCount + ".Start()";
                         // Cleared so a second modifier or "המשך" right after this one removes
                         // nothing.
                         lastToken = "";
-                        num++;
+                        threadCount++;
                         break;
                     case "השעה_במילי":
                         Code += "DateTime.Now.Millisecond";
@@ -401,9 +401,9 @@ namespace CSharp {
                         // transliterated one character at a time and becomes the new lastToken, so
                         // a following "סטטי" or "המשך" applies to it.
                         lastToken = "";
-                        for (int index1 = 0; index1 < Tokkens[index].Length; ++index1) {
-                            Code += hebToCsConvert(Tokkens[index][index1]).ToString();
-                            lastToken += hebToCsConvert(Tokkens[index][index1]).ToString();
+                        for (int charIndex = 0; charIndex < token.Length; ++charIndex) {
+                            Code += hebToCsConvert(token[charIndex]);
+                            lastToken += hebToCsConvert(token[charIndex]);
                         }
                         // Every identifier gets a trailing space so adjacent words never merge,
                         // and lastToken includes it so the later removal length matches.
@@ -492,49 +492,49 @@ namespace CSharp {
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += " ( ";
             }
-            text = Compress(arr);
+            text = Join(arr);
             arr = text.Split(')');
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += " ) ";
             }
-            text = Compress(arr);
+            text = Join(arr);
             arr = text.Split(',');
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += " , ";
             }
-            text = Compress(arr);
+            text = Join(arr);
             arr = text.Split(']');
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += " ] ";
             }
-            text = Compress(arr);
+            text = Join(arr);
             arr = text.Split('[');
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += " [ ";
             }
-            text = Compress(arr);
+            text = Join(arr);
             arr = text.Split('}');
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += " } ";
             }
-            text = Compress(arr);
+            text = Join(arr);
             arr = text.Split('{');
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += " { ";
             }
-            text = Compress(arr);
+            text = Join(arr);
             // "." is padded before the ":" step below, so the " . " that ":" produces is not
             // padded twice.
             arr = text.Split('.');
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += " . ";
             }
-            text = Compress(arr);
+            text = Join(arr);
             arr = text.Split('+');
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += " + ";
             }
-            text = Compress(arr);
+            text = Join(arr);
             // Word operators are replaced by bare symbols here. "-", "*" and "/" are padded only
             // in later steps, so the symbols from "פחות", "כפול" and "חלקי" get their spaces
             // there. "+" was padded earlier, so "ועוד" relies on the spaces around the word in the
@@ -544,30 +544,30 @@ namespace CSharp {
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += "+";
             }
-            text = Compress(arr);
+            text = Join(arr);
             split[0] = "פחות";
             arr = text.Split(split, StringSplitOptions.None);
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += "-";
             }
-            text = Compress(arr);
+            text = Join(arr);
             split[0] = "כפול";
             arr = text.Split(split, StringSplitOptions.None);
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += "*";
             }
-            text = Compress(arr);
+            text = Join(arr);
             split[0] = "חלקי";
             arr = text.Split(split, StringSplitOptions.None);
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += "/";
             }
-            text = Compress(arr);
+            text = Join(arr);
             arr = text.Split(':');
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += " . ";
             }
-            text = Compress(arr);
+            text = Join(arr);
             // "->" must be rewritten before "-" and ">" are padded below; otherwise the arrow is
             // split apart. It runs after the ":" step, so the ":" it writes stays a C# colon.
             split[0] = "->";
@@ -575,47 +575,47 @@ namespace CSharp {
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += ":";
             }
-            text = Compress(arr);
+            text = Join(arr);
             arr = text.Split('-');
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += " - ";
             }
-            text = Compress(arr);
+            text = Join(arr);
             arr = text.Split('*');
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += " * ";
             }
-            text = Compress(arr);
+            text = Join(arr);
             arr = text.Split('/');
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += " / ";
             }
-            text = Compress(arr);
+            text = Join(arr);
             arr = text.Split('%');
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += " % ";
             }
-            text = Compress(arr);
+            text = Join(arr);
             arr = text.Split('^');
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += " ^ ";
             }
-            text = Compress(arr);
+            text = Join(arr);
             arr = text.Split('&');
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += " & ";
             }
-            text = Compress(arr);
+            text = Join(arr);
             arr = text.Split('<');
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += " < ";
             }
-            text = Compress(arr);
+            text = Join(arr);
             arr = text.Split('>');
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += " > ";
             }
-            text = Compress(arr);
+            text = Join(arr);
             // "בתוך" becomes " in " for foreach loops. Since this is the last step, the word is
             // never seen by the keyword switch.
             split[0] = "בתוך";
@@ -623,7 +623,7 @@ namespace CSharp {
             for (int i = 0; i < arr.Length - 1; ++i) {
                 arr[i] += " in ";
             }
-            text = Compress(arr);
+            text = Join(arr);
             return text;
         }
 
@@ -631,7 +631,7 @@ namespace CSharp {
         /// Joins the pieces with no separator, so the separators added by SplitHbs are the only
         /// ones kept.
         /// </summary>
-        private static string Compress(string[] arr) {
+        private static string Join(string[] arr) {
             string res = "";
             foreach (string c in arr) {
                 res += c;
