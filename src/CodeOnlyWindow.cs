@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.CodeDom.Compiler;
@@ -17,7 +16,6 @@ namespace CSharp {
         /// </summary>
         [Obsolete]
         static void Main(string[] args) {
-            Stopwatch watch = new Stopwatch();
             // The window is set before the buffer because the buffer may not be smaller than the
             // window; the reverse order can throw when a larger default window is shrunk.
             Console.SetWindowSize(50, 20);
